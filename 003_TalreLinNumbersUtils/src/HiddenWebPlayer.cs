@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace TalreLin.Numbers.Utils
+{
+    /// <summary>
+    /// Start and Update are empty, so this component does nothing at runtime.
+    /// </summary>
+    public class HiddenWebPlayer : MonoBehaviour
+    {
+        // Start is called before the first frame update
+        void Start()
+        {
+        }
+
+        // Update is called once per frame
+        void Update()
+        {
+        }
+    }
+}
