@@ -12,15 +12,14 @@ namespace VALROVIA.LoginAccess
         
         /// <summary>
         /// Returns the current user without a network call while the token is valid, and otherwise
-        /// refreshes. When nobody is signed in it fails with LoginException, not
-        /// LoginAccessException.
+        /// refreshes. When nobody is signed in it fails with LoginAccessException.
         /// </summary>
         public static UniTask<IUserInfo> CheckOrRefreshSession(this ILoginAccessController controller,
             System.Threading.CancellationToken cancellationToken = default)
         {
             if (!controller.LoggedIn)
             {
-                return UniTask.FromException<IUserInfo>(new LoginException("No session to refresh"));
+                return UniTask.FromException<IUserInfo>(new LoginAccessException("No session to refresh"));
             }
             if (controller.LoggedInAndSessionValid())
             {

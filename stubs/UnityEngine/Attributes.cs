@@ -5,3 +5,8 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 }
+
+namespace UnityEngine
+{
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeReference : Attribute { }
+}

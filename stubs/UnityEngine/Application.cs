@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.Application and Debug: the host sets the platform, editor flag and data path;
+// OpenURL and Quit are recorded and printed instead of leaving the program.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+
+    public static class Application
+    {
+        public static bool isEditor { get; set; }
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static string persistentDataPath { get; set; } =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
+
+        /// <summary>Every URL opened, in order (the host's record).</summary>
+        public static readonly List<string> OpenedURLs = new List<string>();
+
+        public static void OpenURL(string url)
+        {
+            OpenedURLs.Add(url);
+            Debug.Log("Application.OpenURL " + url);
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) => Console.WriteLine(message);
+        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
+        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+        public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
+    }
+}
