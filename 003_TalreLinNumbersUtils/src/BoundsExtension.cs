@@ -15,11 +15,10 @@ namespace TalreLin.Numbers.Utils
 
             if (_x)
             {
-                bool bWasContained = isContained;
-                isContained &= _bd.Contains(new Vector3(_bd2.center.x + _bd2.size.x / 2f, _bd.center.y, _bd.center.z));
-                // Only the first face found outside sets the scale. Once isContained is false,
-                // later checks no longer change sclMin.
-                if (bWasContained && !isContained)
+                bool bFaceContained = _bd.Contains(new Vector3(_bd2.center.x + _bd2.size.x / 2f, _bd.center.y, _bd.center.z));
+                isContained &= bFaceContained;
+                // Each face found outside lowers the scale by its own overshoot.
+                if (!bFaceContained)
                 {
                     // Example: _bd has centre x 0 and size 10, _bd2 has centre x 2 and size 8. The
                     // right face at 6 overshoots by 1, so the scale is 1 - 1/4 = 0.75.
@@ -27,48 +26,48 @@ namespace TalreLin.Numbers.Utils
                     sclMin = Mathf.Min(sclMin,1f - delta / (_bd2.size.x/2f));
                 }
 
-                bWasContained = isContained;
-                isContained  &= _bd.Contains(new Vector3(_bd2.center.x - _bd2.size.x / 2f, _bd.center.y, _bd.center.z));
-                if (bWasContained && !isContained)
+                bFaceContained = _bd.Contains(new Vector3(_bd2.center.x - _bd2.size.x / 2f, _bd.center.y, _bd.center.z));
+                isContained &= bFaceContained;
+                if (!bFaceContained)
                 {
-                    float delta = _bd2.center.x - _bd2.size.x / 2f - (_bd.center.x - _bd.size.x / 2f);
+                    float delta = _bd.center.x - _bd.size.x / 2f - (_bd2.center.x - _bd2.size.x / 2f);
                     sclMin = Mathf.Min(sclMin, 1f - delta / (_bd2.size.x / 2f));
                 }
             }
 
             if (_y)
             {
-                bool bWasContained = isContained;
-                isContained &= _bd.Contains(new Vector3(_bd.center.x, _bd2.center.y + _bd2.size.y / 2f, _bd.center.z));
-                if (bWasContained && !isContained)
+                bool bFaceContained = _bd.Contains(new Vector3(_bd.center.x, _bd2.center.y + _bd2.size.y / 2f, _bd.center.z));
+                isContained &= bFaceContained;
+                if (!bFaceContained)
                 {
                     float delta = _bd2.center.y + _bd2.size.y / 2f - (_bd.center.y + _bd.size.y / 2f);
                     sclMin = Mathf.Min(sclMin, 1f - delta / (_bd2.size.y / 2f));
                 }
 
-                bWasContained = isContained;
-                isContained  &= _bd.Contains(new Vector3(_bd.center.x, _bd2.center.y - _bd2.size.y / 2f, _bd.center.z));
-                if(bWasContained && !isContained)
+                bFaceContained = _bd.Contains(new Vector3(_bd.center.x, _bd2.center.y - _bd2.size.y / 2f, _bd.center.z));
+                isContained &= bFaceContained;
+                if (!bFaceContained)
                 {
-                    float delta = _bd2.center.y - _bd2.size.y / 2f - (_bd.center.y - _bd.size.y / 2f);
+                    float delta = _bd.center.y - _bd.size.y / 2f - (_bd2.center.y - _bd2.size.y / 2f);
                     sclMin = Mathf.Min(sclMin, 1f - delta / (_bd2.size.y / 2f));
                 }
             }
             if (_z)
             {
-                bool bWasContained = isContained;
-                isContained &= _bd.Contains(new Vector3(_bd.center.x, _bd.center.y, _bd2.center.z + _bd2.size.z / 2f));
-                if (bWasContained && !isContained)
+                bool bFaceContained = _bd.Contains(new Vector3(_bd.center.x, _bd.center.y, _bd2.center.z + _bd2.size.z / 2f));
+                isContained &= bFaceContained;
+                if (!bFaceContained)
                 {
                     float delta = _bd2.center.z + _bd2.size.z / 2f - (_bd.center.z + _bd.size.z / 2f);
                     sclMin = Mathf.Min(sclMin, 1f - delta / (_bd2.size.z / 2f));
                 }
 
-                bWasContained = isContained;
-                isContained  &= _bd.Contains(new Vector3(_bd.center.x, _bd.center.y, _bd2.center.z - _bd2.size.z / 2f));
-                if (bWasContained && !isContained)
+                bFaceContained = _bd.Contains(new Vector3(_bd.center.x, _bd.center.y, _bd2.center.z - _bd2.size.z / 2f));
+                isContained &= bFaceContained;
+                if (!bFaceContained)
                 {
-                    float delta = _bd2.center.z - _bd2.size.z / 2f - (_bd.center.z - _bd.size.z / 2f);
+                    float delta = _bd.center.z - _bd.size.z / 2f - (_bd2.center.z - _bd2.size.z / 2f);
                     sclMin = Mathf.Min(sclMin, 1f - delta / (_bd2.size.z / 2f));
                 }
             }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using TalreLin.Numbers.Core.Menus.Teacher;
 using TalreLin.Numbers.Core.Menus;
 using TalreLin.Numbers.Core.TetriBlock.BT_Generic;
 using Newtonsoft.Json;

@@ -16,7 +16,7 @@ namespace TalreLin.Numbers.Utils.Save.Factory
             this.instantiator = instantiator;
         }
 
-        public FactoryAccessories(string _subDir)
+        public FactoryAccessories(string _subDir, IInstantiator instantiator) : this(instantiator)
         {
             resourceFolder = _subDir;
         }

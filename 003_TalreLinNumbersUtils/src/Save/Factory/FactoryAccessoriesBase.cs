@@ -15,7 +15,7 @@ namespace TalreLin.Numbers.Utils.Save.Factory
             this.instantiator = instantiator;
         }
 
-        public FactoryAccessoriesBase(string _subDir)
+        public FactoryAccessoriesBase(string _subDir, IInstantiator instantiator) : this(instantiator)
         {
             resourceFolder = _subDir;
         }

@@ -32,7 +32,7 @@ namespace TalreLin.Numbers.Utils.Save.Factory
             RegisterFactory(typeof(ReceptorConfig), new FactoryReceptors(containers, instantiator));
 
             RegisterFactory(typeof(AccessoireConfig), new FactoryAccessories(instantiator));
-            RegisterFactory(typeof(AccessoireNumsConfig), new FactoryAccessoriesBase("AccessoiresNooms"));
+            RegisterFactory(typeof(AccessoireNumsConfig), new FactoryAccessoriesBase("AccessoiresNooms", instantiator));
             RegisterFactory(typeof(AccessoireBaseConfig), new FactoryAccessoriesBase(instantiator));
 
 

@@ -1,0 +1,7 @@
+namespace TalreLin.Numbers.Utils.Save
+{
+    public interface IEncoder
+    {
+        byte[] Encode(string Data);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TalreLin.Numbers.Utils.Util
+{
+    public interface ITimeService
+    {
+        long NowInSeconds();
+    }
+}
