@@ -18,6 +18,15 @@ namespace UnityEngine
         /// <summary>Every URL opened, in order (the host's record).</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
 
+        /// <summary>How many times the program asked to quit (the host's record).</summary>
+        public static int QuitRequests { get; set; }
+
+        public static void Quit()
+        {
+            QuitRequests++;
+            Debug.Log("Application.Quit");
+        }
+
         public static void OpenURL(string url)
         {
             OpenedURLs.Add(url);

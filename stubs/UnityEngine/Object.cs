@@ -96,10 +96,27 @@ namespace UnityEngine
                     foreach (var item in list) listCopy.Add(CopyValue(item, map));
                     return listCopy;
             }
-            if (value.GetType().IsValueType || !value.GetType().IsSerializable) return value;
+            if (value.GetType().IsValueType || !IsSerializedClass(value.GetType())) return value;
             var copy = Activator.CreateInstance(value.GetType(), true);
             CopyFields(value, copy, map);
             return copy;
+        }
+
+        static bool IsSerializedClass(Type type) => type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type) && !type.IsAbstract;
+
+        /// <summary>As the inspector does, a serialized string, array, list or [Serializable] class is never null.</summary>
+        internal static T FillSerializedFields<T>(T obj)
+        {
+            foreach (var field in SerializedFields(obj.GetType()).Where(f => f.GetValue(obj) == null && !f.IsInitOnly && !f.IsDefined(typeof(SerializeReference))))
+            {
+                var type = field.FieldType;
+                if (type == typeof(string)) field.SetValue(obj, "");
+                else if (type.IsArray) field.SetValue(obj, Array.CreateInstance(type.GetElementType(), 0));
+                else if (!typeof(Object).IsAssignableFrom(type) && IsSerializedClass(type))
+                    field.SetValue(obj, type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                        ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
+            }
+            return obj;
         }
 
         public static void Destroy(Object obj)
@@ -115,7 +132,14 @@ namespace UnityEngine
             }
             else if (obj is Component component)
             {
-                (component as MonoBehaviour)?.Call("OnDestroy");
+                try
+                {
+                    (component as MonoBehaviour)?.Call("OnDestroy");
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
                 component.gameObject.components.Remove(component);
             }
             obj.destroyed = true;
@@ -138,7 +162,7 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T) Activator.CreateInstance(typeof(T), true);
+        public static T CreateInstance<T>() where T : ScriptableObject => FillSerializedFields((T) Activator.CreateInstance(typeof(T), true));
     }
 
     public class Component : Object
@@ -165,11 +189,16 @@ namespace UnityEngine
             for (var type = GetType(); type != typeof(Behaviour); type = type.BaseType)
             {
                 var method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                if (method != null)
+                if (method == null) continue;
+                try
                 {
                     method.Invoke(this, null);
-                    return;
                 }
+                catch (TargetInvocationException e)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+                return;
             }
         }
     }
@@ -211,7 +240,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            var component = Attach((Component) Activator.CreateInstance(type, true));
+            var component = Attach(FillSerializedFields((Component) Activator.CreateInstance(type, true)));
             if (activeInHierarchy) (component as MonoBehaviour)?.Call("Awake");
             return component;
         }

@@ -2,7 +2,7 @@ using System.Threading;
 using Cysharp.Threading.Tasks;
 using Ralvania.CloudStorage;
 using Ralvania.CloudStorage.SasProvider;
-using Ralvania.Family.Login;
+using VALROVIA.LoginAccess;
 using Ralvania.Synchronization;
 
 namespace Ralvania.Family.Synchronization

@@ -70,6 +70,7 @@ namespace Ralvania.Family.UserDialogSystem
                 if (!userDialog)
                 {
                     o.OnError(new InvalidOperationException("The prefab " + prefabUserDialog.name + " is not of the adequate type " + typeof(UserDialog<T>).Name));
+                    return Disposable.Empty;
                 }
 
                 userDialog.SetVisible(true);
