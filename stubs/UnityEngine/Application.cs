@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Application and Debug: the host sets the platform, editor flag and data path;
+// Stand-in for UnityEngine.Application and Debug: the host sets the platform, editor flag, data path and
+// launch URL, and activates deep links;
 // OpenURL and Quit are recorded and printed instead of leaving the program.
 using System;
 using System.Collections.Generic;
@@ -12,6 +13,20 @@ namespace UnityEngine
     {
         public static bool isEditor { get; set; }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
+
+        /// <summary>The URL the app was opened with; the host sets it.</summary>
+        public static string absoluteURL { get; set; } = "";
+
+        public static event Action<string> deepLinkActivated;
+
+        /// <summary>The host's deep link: the app is opened again with this URL.</summary>
+        public static void ActivateDeepLink(string url)
+        {
+            absoluteURL = url;
+            deepLinkActivated?.Invoke(url);
+        }
+
         public static string persistentDataPath { get; set; } =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Program");
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's maths value types (Mathf, vectors, Quaternion with Unity's Z-X-Y Euler
+// Stand-in for UnityEngine's maths value types (Mathf, Random, vectors, Quaternion with Unity's Z-X-Y Euler
 // order, Color, Rect, Bounds), with the fields and operations that the project and UniRx use.
 using System;
 
@@ -11,6 +11,13 @@ namespace UnityEngine
         public static float Pow(float f, float p) => (float) Math.Pow(f, p);
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+    }
+
+    public static class Random
+    {
+        static readonly System.Random random = new System.Random();
+        /// <summary>From min included to max excluded.</summary>
+        public static int Range(int min, int max) => random.Next(min, max);
     }
 
     [Serializable]

@@ -48,12 +48,17 @@ namespace Zenject
         }
 
         readonly List<Binding> bindings = new List<Binding>();
+        readonly DiContainer parent;
         readonly Dictionary<Type, object> singletons = new Dictionary<Type, object>();
 
-        public DiContainer()
+        public DiContainer(DiContainer parent = null)
         {
+            this.parent = parent;
             BindInterfacesAndSelfTo<DiContainer>().FromInstance(this);
         }
+
+        /// <summary>A container whose missing contracts are served by this one.</summary>
+        public DiContainer CreateSubContainer() => new DiContainer(this);
 
         ConcreteBinder Add(Type concrete, IEnumerable<Type> contracts)
         {
@@ -67,14 +72,18 @@ namespace Zenject
         public ConcreteBinder BindInterfacesTo<T>() => Add(typeof(T), typeof(T).GetInterfaces());
         public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)));
 
-        public bool HasBinding(Type contract) => bindings.Any(binding => binding.contracts.Contains(contract));
+        public bool HasBinding(Type contract) => bindings.Any(binding => binding.contracts.Contains(contract)) || (parent?.HasBinding(contract) ?? false);
         public bool HasBinding<TContract>() => HasBinding(typeof(TContract));
 
         public TContract Resolve<TContract>() => (TContract) Resolve(typeof(TContract), null);
         public List<TContract> ResolveAll<TContract>() => Matches(typeof(TContract), null).Select(Get).Cast<TContract>().ToList();
 
-        IEnumerable<Binding> Matches(Type contract, Type injectedInto) => bindings.Where(binding => binding.contracts.Contains(contract)
-            && (binding.whenInjectedInto == null || (injectedInto != null && binding.whenInjectedInto.IsAssignableFrom(injectedInto))));
+        IEnumerable<Binding> Matches(Type contract, Type injectedInto)
+        {
+            var local = bindings.Where(binding => binding.contracts.Contains(contract)
+                && (binding.whenInjectedInto == null || (injectedInto != null && binding.whenInjectedInto.IsAssignableFrom(injectedInto)))).ToList();
+            return local.Count > 0 || parent == null ? local : parent.Matches(contract, injectedInto);
+        }
 
         static Type ListElement(Type contract) =>
             contract.IsGenericType && (contract.GetGenericTypeDefinition() == typeof(List<>) || contract.GetGenericTypeDefinition() == typeof(IEnumerable<>))
@@ -97,6 +106,7 @@ namespace Zenject
         object Get(Binding binding)
         {
             if (binding.hasInstance) return binding.instance;
+            if (!bindings.Contains(binding)) return parent.Get(binding);
             if (!binding.single) return Create(binding.concrete, null);
             if (!singletons.TryGetValue(binding.concrete, out var instance))
                 singletons[binding.concrete] = instance = Create(binding.concrete, null);

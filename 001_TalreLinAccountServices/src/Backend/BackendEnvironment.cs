@@ -29,7 +29,10 @@ namespace TalreLin.AccountServices.Backend
                 test = false;
                 UriBuilder uriBuilder = new UriBuilder();
                 uriBuilder.Scheme = scheme;
-                uriBuilder.Host = domain + "." + topLevelDomain + "." + topLevelDomain;
+                uriBuilder.Host = subdomain + "." + domain + "." + topLevelDomain;
+                uriBuilder.Port = string.IsNullOrEmpty(port) ? -1 : int.Parse(port);
+                uriBuilder.Path = path;
+                url = uriBuilder.Uri.ToString();
             }
         }
     }

@@ -3,7 +3,7 @@ using Cysharp.Threading.Tasks;
 using UnityEngine;
 using TalreLin.AccountServices.Localization;
 using System.Threading;
-using TalreLin.AccountServices.UserDialog;
+using Ralvania.Family.UserDialogSystem;
 using TalreLin.AccountServices.UserDialog.Choice;
 using TalreLin.Diagnostics.Reports;
 

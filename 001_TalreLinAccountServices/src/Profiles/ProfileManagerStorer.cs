@@ -1,4 +1,3 @@
-using TalreLin.Persistence;
 using VALROVIA.Core;
 using VALROVIA.Persistence;
 using Zenject;

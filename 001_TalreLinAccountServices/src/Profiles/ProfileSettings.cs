@@ -1,5 +1,4 @@
 using System.Globalization;
-using TalreLin.Glocalization.Utils;
 using Ralvania.Profiles;
 using Ralvania.Profiles.Synchronization.Metadata;
 using UnityEngine;

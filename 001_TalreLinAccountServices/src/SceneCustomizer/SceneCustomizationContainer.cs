@@ -102,7 +102,7 @@ namespace TalreLin.AccountServices.SceneCustomizer
                     case SiblingIndexMode.First: newElement.transform.SetAsFirstSibling();                              break;
                     case SiblingIndexMode.Last: newElement.transform.SetAsLastSibling();                                break;
                     // The index is clamped, so a negative index places the element first.
-                    case SiblingIndexMode.Index: newElement.transform.SetSiblingIndex(Mathf.Clamp(element.SiblingIndex, 0, transform.childCount)); break;
+                    case SiblingIndexMode.Index: newElement.transform.SetSiblingIndex(Mathf.Clamp(element.SiblingIndex, 0, container.transform.childCount)); break;
                     default: throw new ArgumentOutOfRangeException();
                 }
             }

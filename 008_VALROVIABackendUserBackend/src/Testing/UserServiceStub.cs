@@ -11,6 +11,13 @@ namespace VALROVIA.Backend.UserBackend.Testing
     {
     }
 
+    /// <summary>
+    /// The network that the service stubs share.
+    /// </summary>
+    public class NetworkStub : INetworkStub
+    {
+    }
+
     public interface INetworkServiceStub
     {
         INetworkStub Network { get; set; }

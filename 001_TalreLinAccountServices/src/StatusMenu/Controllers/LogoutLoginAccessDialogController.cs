@@ -8,7 +8,7 @@ using Zenject;
 namespace TalreLin.AccountServices.StatusMenu.Controllers
 {
     using TalreLin.AccountServices.StatusMenu.Views;
-    using TalreLin.AccountServices.UserDialog;
+    using Ralvania.Family.UserDialogSystem;
     using valrovia.ViewSystem;
 
     /// <summary>
