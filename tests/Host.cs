@@ -91,6 +91,16 @@ namespace Tests
             return go.AddComponent<T>();
         }
 
+        /// <summary>Waits, five seconds at most, for what runs on other threads.</summary>
+        public static async System.Threading.Tasks.Task Until(Func<bool> condition)
+        {
+            for (var waited = 0; !condition(); waited += 20)
+            {
+                if (waited > 5000) throw new TimeoutException();
+                await System.Threading.Tasks.Task.Delay(20);
+            }
+        }
+
         public static T Configure<T>(T target, string json)
         {
             JsonUtility.FromJsonOverwrite(json.Replace('\'', '"'), target);

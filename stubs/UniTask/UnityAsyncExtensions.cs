@@ -41,10 +41,13 @@ namespace Cysharp.Threading.Tasks
             return operation.webRequest;
         }
 
-        /// <summary>Completes with the last value (or the first, when asked) once the sequence ends.</summary>
+        /// <summary>
+        /// Completes with the last value (or the first, when asked) once the sequence ends; the awaiting code
+        /// goes on at once on the thread that ended it, as UniTask goes on in the engine's frame.
+        /// </summary>
         public static async UniTask<T> ToUniTask<T>(this IObservable<T> source, bool useFirstValue = false, CancellationToken cancellationToken = default)
         {
-            var completion = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            var completion = new TaskCompletionSource<T>();
             var (hasValue, last) = (false, default(T));
             var observer = new Observer<T>(value =>
             {
