@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace VALROVIA.Backend.OAuth
 {
     /// <summary>
-    /// Listens for the OAuth redirect deep links; the URLs given to IgnoreUrl are left to others.
+    /// Keeps the deep links that the OAuth sign-in leaves to other listeners.
     /// </summary>
     public class DeepLinkListener
     {

@@ -19,7 +19,6 @@ namespace Cysharp.Threading.Tasks
 
         public static UniTask CompletedTask => default;
         public static UniTask<T> FromResult<T>(T value) => new UniTask<T>(Task.FromResult(value));
-        public static UniTask FromException(Exception exception) => new UniTask(Task.FromException(exception));
         public static UniTask<T> FromException<T>(Exception exception) => new UniTask<T>(Task.FromException<T>(exception));
         public static UniTask Delay(TimeSpan delay, CancellationToken cancellationToken = default) =>
             new UniTask(Task.Delay(delay, cancellationToken));
@@ -50,8 +49,6 @@ namespace Cysharp.Threading.Tasks
             try { return (false, await AsTask()); }
             catch (OperationCanceledException) { return (true, default); }
         }
-
-        public void Forget() => UniTaskExtensions.Forget(AsTask());
 
         public static implicit operator UniTask(UniTask<T> value) => new UniTask(value.AsTask());
     }

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { OSXPlayer, WindowsPlayer, IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -53,7 +53,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 }

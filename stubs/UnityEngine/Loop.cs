@@ -95,7 +95,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {

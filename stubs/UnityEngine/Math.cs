@@ -7,10 +7,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Pow(float f, float p) => (float) Math.Pow(f, p);
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     }
 
     public static class Random

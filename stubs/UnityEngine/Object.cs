@@ -151,7 +151,7 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target is Component c ? c.gameObject : (GameObject) target;
-            go.transform.root.gameObject.persistent = true;
+            go.persistent = true;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
@@ -173,16 +173,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
     }
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
-
         /// <summary>Calls a message method (Awake, Start, Update, OnValidate, OnDestroy...) if this class has one.</summary>
         internal void Call(string methodName)
         {
@@ -206,7 +202,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
-        public void StopCoroutine(Coroutine routine) => routine.done = true;
     }
 
     public sealed class GameObject : Object
@@ -247,7 +242,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             (includeInactive || activeInHierarchy ? components.OfType<T>() : Enumerable.Empty<T>())
@@ -273,7 +267,6 @@ namespace UnityEngine
         public Quaternion rotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
-        public Transform root => parent == null ? this : parent.root;
         public int childCount => children.Count;
 
         internal void CopyPlacement(Transform source)
@@ -291,7 +284,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TextureWrapMode { Repeat, Clamp }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public class Texture : Object
     {

@@ -73,7 +73,6 @@ namespace Zenject
         public ConcreteBinder BindInterfacesAndSelfTo<T>() => Add(typeof(T), typeof(T).GetInterfaces().Append(typeof(T)));
 
         public bool HasBinding(Type contract) => bindings.Any(binding => binding.contracts.Contains(contract)) || (parent?.HasBinding(contract) ?? false);
-        public bool HasBinding<TContract>() => HasBinding(typeof(TContract));
 
         public TContract Resolve<TContract>() => (TContract) Resolve(typeof(TContract), null);
         public List<TContract> ResolveAll<TContract>() => Matches(typeof(TContract), null).Select(Get).Cast<TContract>().ToList();
@@ -161,12 +160,6 @@ namespace Zenject
         readonly DiContainer.Binding binding;
 
         internal ConcreteBinder(DiContainer.Binding binding) { this.binding = binding; }
-
-        public ConcreteBinder To<TConcrete>()
-        {
-            binding.concrete = typeof(TConcrete);
-            return this;
-        }
 
         public ConcreteBinder FromInstance(object instance)
         {
