@@ -3,6 +3,7 @@
 // references to engine objects are left out.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -19,16 +20,8 @@ namespace UnityEngine
 
         class UnityRules : DefaultContractResolver
         {
-            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
-            {
-                var members = new List<MemberInfo>();
-                for (var type = objectType; type != null && type != typeof(object); type = type.BaseType)
-                    foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (((field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField)) || field.IsDefined(typeof(SerializeReference)))
-                            && !typeof(Object).IsAssignableFrom(field.FieldType))
-                            members.Add(field);
-                return members;
-            }
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType) =>
+                Object.SerializedFields(objectType).Where(field => !typeof(Object).IsAssignableFrom(field.FieldType)).Cast<MemberInfo>().ToList();
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
