@@ -107,7 +107,8 @@ namespace Example
             container.Inject(bundle);
             bundle.InstallBindings();
             var reporter = standalone.InstallStandalone(container);
-            foreach (var injected in new object[] { container.Resolve<ExplorationModeDialogController>(), logout, customizer, quit }) container.Inject(injected);
+            container.ResolveRoots();
+            foreach (var injected in new object[] { container.Resolve<ExplorationModeDialogController>(), logout, customizer }) container.Inject(injected);
             container.ResolveAll<IInitializable>().ForEach(initializable => initializable.Initialize());
             foreach (var behaviour in new MonoBehaviour[] { provider, logout, customizer }) behaviour.SendMessage("Start");
             Console.WriteLine($"Scene customized: {menu.childCount} element(s) under the status menu");

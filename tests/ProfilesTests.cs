@@ -19,6 +19,7 @@ using UnityEngine.SceneManagement;
 using VALROVIA.Backend.UserBackend;
 using VALROVIA.Persistence;
 using Xunit;
+using Zenject;
 
 namespace Tests
 {
@@ -107,6 +108,7 @@ namespace Tests
 
         class Loads : ProfileSessionCommand
         {
+            [Inject]
             public ITransitionerManager transitions;
             public bool coveredWhileRunning;
 
@@ -121,16 +123,13 @@ namespace Tests
         [InlineData(true, "MainMenu")]
         public async Task SessionsStartReloadAndQuitBehindTransitions(bool teacher, string quitScene)
         {
-            var scene = new Scene();
             var start = ScriptableObject.CreateInstance<ProfileSessionSceneCommand>();
             Host.Set(start, "scene", new SceneField("Game"));
             var reload = ScriptableObject.CreateInstance<Loads>();
             var quit = ScriptableObject.CreateInstance<ProfileSessionQuitCommand>();
-            (scene.Sessions.start, scene.Sessions.reload, scene.Sessions.quit, scene.Sessions.tearDown) = (start, reload, quit, reload);
+            var scene = new Scene(sessions: new ProfileSessionCommandManager.Session.Settings { start = start, reload = reload, quit = quit, tearDown = reload });
             scene.Resolve<ProfileManager>().SetState(new ProfileManagerState { profiles = { Ana() } });
             scene.Start();
-            scene.Container.Inject(quit);
-            reload.transitions = scene.Resolve<ITransitionerManager>();
             if (teacher) Host.Set(scene.Resolve<UserTypeManager>(), "userType", UserType.Teacher);
 
             var session = scene.Resolve<ProfileSessionCommandManager>().Open("p1");

@@ -20,7 +20,7 @@ namespace Tests
         public readonly AccountServicesInstaller Installer;
         public readonly ProfileSessionCommandManager.Session.Settings Sessions;
 
-        public Scene(string endpoint = "http://127.0.0.1:9/", string token = "A")
+        public Scene(string endpoint = "http://127.0.0.1:9/", string token = "A", ProfileSessionCommandManager.Session.Settings sessions = null)
         {
             Host.Reset();
             var dialogs = Host.Dialogs((typeof(ChoiceUserDialog), typeof(ChoiceUserDialogProvider)));
@@ -31,16 +31,17 @@ namespace Tests
                 $"'userService':{{'user':{{'id':'u1'}}}},'connectionSettings':{{'endpoint':'{endpoint}'}},'appCatalogSettings':{{'appCatalog':'https://apps.example/'}}}}");
             Host.Set(Host.Set(Installer, "userDialogManager", dialogs), "profileAvatarBundle", avatars);
             Host.Set(Installer, "explorationModeDialogController", Host.Add<ExplorationModeDialogController>("Exploration dialog"));
-            Sessions = Installer.sessionSettings;
+            Sessions = Installer.sessionSettings = sessions ?? Installer.sessionSettings;
             Container.Inject(Installer);
             Installer.InstallBindings();
         }
 
         public T Resolve<T>() => Container.Resolve<T>();
 
-        /// <summary>Injects the scene's objects, then starts them and every IInitializable, as the host does.</summary>
+        /// <summary>Injects what the installers queued and the scene's objects, then starts them and every IInitializable, as the host does.</summary>
         public Scene Start(params MonoBehaviour[] behaviours)
         {
+            Container.ResolveRoots();
             foreach (var behaviour in behaviours.Append(Resolve<ExplorationModeDialogController>())) Container.Inject(behaviour);
             foreach (var initializable in Container.ResolveAll<IInitializable>()) initializable.Initialize();
             foreach (var behaviour in behaviours) behaviour.SendMessage("Start");

@@ -1,6 +1,6 @@
 // Stand-in for Zenject (Extenject): a DiContainer with the bindings the project calls, constructor and
-// [Inject]/[InjectOptional] field injection, lists of every binding of a contract, installers, and
-// prefab instantiation that injects the new components.
+// [Inject]/[InjectOptional] field injection, objects queued for injection until ResolveRoots, lists of
+// every binding of a contract, installers, and prefab instantiation that injects the new components.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -50,6 +50,7 @@ namespace Zenject
         readonly List<Binding> bindings = new List<Binding>();
         readonly DiContainer parent;
         readonly Dictionary<Type, object> singletons = new Dictionary<Type, object>();
+        readonly List<object> injectQueue = new List<object>();
 
         public DiContainer(DiContainer parent = null)
         {
@@ -140,6 +141,16 @@ namespace Zenject
                         value = Resolve(field.FieldType, injectable.GetType());
                     if (value != null) field.SetValue(injectable, value);
                 }
+        }
+
+        /// <summary>Queues an object that is not a scene object, such as an asset, for injection by ResolveRoots.</summary>
+        public void QueueForInject(object instance) => injectQueue.Add(instance);
+
+        /// <summary>The scene context's step once all installers have run: injects what was queued.</summary>
+        public void ResolveRoots()
+        {
+            foreach (var instance in injectQueue) Inject(instance);
+            injectQueue.Clear();
         }
 
         public T Instantiate<T>(IEnumerable<object> extraArgs = null) => (T) Create(typeof(T), extraArgs?.ToArray());

@@ -79,6 +79,8 @@ namespace TalreLin.AccountServices.Installers
             Container.BindInstance(profileAvatarBundle);
             Container.BindInterfacesTo<ProfileSettingsPatcher>().AsSingle();
             Container.BindInstance(sessionSettings);
+            foreach (var command in new[] { sessionSettings.start, sessionSettings.reload, sessionSettings.quit, sessionSettings.tearDown })
+                if (command != null) Container.QueueForInject(command);
             Container.BindInterfacesAndSelfTo<TransitionerManager>().AsSingle();
             Container.BindInterfacesTo<ProfileSessionFactory>().AsSingle();
             Container.BindInterfacesAndSelfTo<ProfileSessionCommandManager>().AsSingle();
