@@ -1,3 +1,5 @@
+// Stand-in: the OAuth browser sign-in that would read the ignored URLs is not rebuilt
+// (OAuthManagerStub stands in for the sign-in), so nothing reads what this keeps.
 using System.Collections.Generic;
 
 namespace VALROVIA.Backend.OAuth
