@@ -38,6 +38,7 @@ namespace TalreLin.Numbers.Utils
 
             RenderTexture.active = _activeRenderTex;
             m_Cam.targetTexture = null;
+            Destroy(_renderTex);
 
             // m_Txt holds only the latest capture.
             m_Txt = _img;

@@ -14,7 +14,7 @@ namespace TalreLin.Numbers.Utils.Save.Factory
         {
             this.instantiator = instantiator;
         }
-        public FactoryPrefabGo(string prefabName)
+        public FactoryPrefabGo(string prefabName, IInstantiator instantiator) : this(instantiator)
         {
             this.prefabName = prefabName;
         }
