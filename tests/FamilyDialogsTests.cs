@@ -60,6 +60,11 @@ namespace Tests
             dialog.SendMessage("Update");
             await Assert.ThrowsAsync<InvalidOperationException>(() => answer);
             Assert.False(dialog.IsWaitingForUser);
+
+            EngineLoop.NextFrame(0.6f);
+            Host.Set(Resources.Load<AlertUserDialog>("UI/AlertUserDialog"), "title", null);
+            dialogs.Request<Unit>(parameters).Subscribe();
+            Assert.Equal("Bad", Field("message").text);
         }
 
         [Fact]
@@ -74,6 +79,9 @@ namespace Tests
             Exception error = null;
             dialogs.RequestAlert("m", "ok").Subscribe(_ => { }, e => error = e);
             Assert.IsType<InvalidOperationException>(error);
+            EngineLoop.NextFrame(0.6f);
+            Assert.Null(Object.FindObjectOfType<UserDialog>());
+            Assert.Null(Object.FindObjectOfType<Canvas>());
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace Ralvania.Family.UserDialogSystem
                     // otherwise.
                     title.gameObject.SetActive(parameters != null && parameters.ContainsKey("title"));
                 }
-                if (parameters != null && parameters.ContainsKey("title"))
+                if (title != null && parameters != null && parameters.ContainsKey("title"))
                 {
                     // Entry values must be strings; any other type throws InvalidCastException.
                     title.text = (string) parameters["title"];

@@ -66,9 +66,11 @@ namespace Ralvania.Family.UserDialogSystem
                 UserDialog prefabUserDialog = Resources.Load<UserDialog>(userDialogPrefabResourcePath);
                 // The as-cast yields null when the prefab holds a UserDialog of a different result
                 // type.
-                UserDialog<T> userDialog = Instantiate(prefabUserDialog, settings.UserDialogContainer != null ? settings.UserDialogContainer : instantiatedContainer.gameObject.transform) as UserDialog<T>;
+                UserDialog instantiatedUserDialog = Instantiate(prefabUserDialog, settings.UserDialogContainer != null ? settings.UserDialogContainer : instantiatedContainer.gameObject.transform);
+                UserDialog<T> userDialog = instantiatedUserDialog as UserDialog<T>;
                 if (!userDialog)
                 {
+                    StartCoroutine(Destroy(instantiatedUserDialog, instantiatedContainer));
                     o.OnError(new InvalidOperationException("The prefab " + prefabUserDialog.name + " is not of the adequate type " + typeof(UserDialog<T>).Name));
                     return Disposable.Empty;
                 }
