@@ -30,7 +30,8 @@ namespace TalreLin.AccountServices.Backend
         {
             try
             {
-                await new UnityWebRequest(settings.endpoint, "HEAD").SendWebRequest().ToUniTask(cancellationToken: cancellationToken);
+                using var request = new UnityWebRequest(settings.endpoint, "HEAD");
+                await request.SendWebRequest().ToUniTask(cancellationToken: cancellationToken);
                 return true;
             } catch (UnityWebRequestException e)
             {

@@ -44,7 +44,8 @@ namespace TalreLin.AccountServices.Diagnostics
         public async UniTask SendReport(String message, bool confirmation = true, CancellationToken cancellationToken = default)
         {
             // Cancellation comes from the caller or from Dispose, whichever happens first.
-            var linkedCancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, cancellationTokenSource.Token).Token;
+            using var linkedCancellationSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, cancellationTokenSource.Token);
+            var linkedCancellation = linkedCancellationSource.Token;
 
             try
             {

@@ -69,7 +69,7 @@ namespace TalreLin.AccountServices.Profiles
             if (Groups == null)
                 return 0;
 
-            return Groups.GetHashCode();
+            return Groups.Aggregate(0, (hash, group) => hash * 31 + group.GetHashCode());
         }
 
         /// <summary>

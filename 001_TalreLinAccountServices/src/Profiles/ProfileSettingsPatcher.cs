@@ -54,7 +54,7 @@ namespace TalreLin.AccountServices.Profiles
         public async UniTask Patch(IProfile profile, CancellationToken cancellationToken = new CancellationToken())
         {
             // Linked, so either the caller's token or Dispose cancels the sync.
-            var cancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
+            using var cancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken,
                 cancellationTokenSource.Token);
 
             bool needUpdate = false;

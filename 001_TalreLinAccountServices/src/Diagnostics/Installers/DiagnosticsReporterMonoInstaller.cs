@@ -44,7 +44,8 @@ namespace TalreLin.AccountServices.Diagnostics.Installers
             if (Application.isEditor && debug)
             {
                 debug = false;
-                Container.Resolve<DeepLinkManager>().SimulateDeepLink(debugUrl);
+                // The container is injected only while the game runs; before that the tick does nothing.
+                Container?.Resolve<DeepLinkManager>().SimulateDeepLink(debugUrl);
             }
         }
     }
