@@ -164,7 +164,9 @@ namespace VALROVIA.LoginAccess
             }
             finally
             {
-                LoggingIn = false;
+                // Once cancelled, the flag was cleared at cancellation and may belong to a newer Login.
+                if (!cancellationToken.IsCancellationRequested)
+                    LoggingIn = false;
             }
         }
 
