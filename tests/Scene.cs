@@ -11,8 +11,8 @@ using Zenject;
 namespace Tests
 {
     /// <summary>
-    /// The host's scene for 001: dialogs, the account services installer run as a scene context
-    /// would, and the scene's objects injected and started.
+    /// The host's scene for TalreLin.AccountServices: dialogs, the account services installer run
+    /// as a scene context would, and the scene's objects injected and started.
     /// </summary>
     public class Scene
     {
