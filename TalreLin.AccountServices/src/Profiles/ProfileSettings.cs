@@ -61,7 +61,7 @@ namespace TalreLin.AccountServices.Profiles
         /// </summary>
         public bool Equals(IProfileMetadata other)
         {
-            return Equals((object) other as ProfileSettings);
+            return Equals(other as ProfileSettings);
         }
 
         public override bool Equals(object obj)

@@ -16,9 +16,9 @@ namespace TalreLin.Numbers.Utils.Save {
         void Update() {
         }
         public static void Sauvegarder(string filename) {
-            string pathLevel = Serialize(m_Level);
+            string levelJson = Serialize(m_Level);
 
-            DataPersistenceExtension.SaveData(filename, pathLevel);
+            DataPersistenceExtension.SaveData(filename, levelJson);
         }
         public static File_Level Charger(string filename) {
             m_Level = Deserialize(DataPersistenceExtension.LoadData(filename));
